@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and adds nothing to what MonoBehaviour already provides.
+/// </summary>
+public class CoroutineBehaviour : MonoBehaviour
+{
+}
