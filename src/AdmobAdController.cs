@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 /// <summary>
 /// Single ad manager that survives scene loads. It forwards ad requests to the Google and Unity ad
 /// managers and pauses all audio while an ad is open.

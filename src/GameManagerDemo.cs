@@ -1,10 +1,8 @@
-using UnityEngine.Networking;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Per-round controller for the tile-tapping scene: resets state on enable, awards stars by elapsed

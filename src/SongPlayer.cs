@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NAudio;
 using NAudio.Midi;
-using GeneralTools.JSON;
 /// <summary>
 /// Has no behaviour; Start and Update are empty.
 /// </summary>
