@@ -15,6 +15,8 @@ namespace StandIns
         public static IReadOnlyList<string> Errors => Scene.errors;
         public static IEnumerable<GameObject> Objects => Scene.All();
         public static string SaveFolder { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
+        /// <summary>Runs an input event's handlers; an exception is logged, as the engine does.</summary>
+        public static void Guard(System.Action action) => Scene.Guard(action);
         /// <summary>Sends whatever Destroy has queued, as the end of a frame would.</summary>
         public static void FlushDestroys() => Scene.FlushDestroys();
 

@@ -58,9 +58,9 @@ namespace Tests
 
             reader.StartCoroutine(reader.StartPlayback());
             Host.Seconds(1.6f);
-            Assert.Equal("60", reader.buttonTapSound.clip.name);
+            Assert.Equal("Piano/60", reader.buttonTapSound.clip.name);
             Host.Seconds(3.4f);
-            Assert.Equal("62", reader.buttonTapSound.clip.name);
+            Assert.Equal("Piano/62", reader.buttonTapSound.clip.name);
         }
 
         [Fact]

@@ -124,7 +124,8 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
-    /// <summary>Loads from the game's Resources folder, copied beside the program at build time.</summary>
+    /// <summary>Loads from the game's Resources folder, copied beside the program at build time. An
+    /// asset is named by its path there, so the host can show which one an image holds.</summary>
     public static class Resources
     {
         internal static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -139,7 +140,7 @@ namespace UnityEngine
                 foreach (var ext in new[] { ".json", ".txt", ".bytes", ".png", ".wav" })
                 {
                     string file = Path.Combine(root, path + ext);
-                    if (File.Exists(file)) { asset = Read(file, ext); break; }
+                    if (File.Exists(file)) { asset = Read(file, ext); asset.name = path; break; }
                 }
                 cache[path] = asset;
             }
@@ -148,16 +149,15 @@ namespace UnityEngine
 
         static Object Read(string file, string ext)
         {
-            string name = Path.GetFileNameWithoutExtension(file);
             switch (ext)
             {
-                case ".png": return new Sprite { name = name };
+                case ".png": return new Sprite();
                 case ".wav":
                     byte[] wav = File.ReadAllBytes(file);
                     // RIFF header: byte rate at 28, data chunk size at 40.
-                    return new AudioClip { name = name, length = (float)BitConverter.ToInt32(wav, 40) / BitConverter.ToInt32(wav, 28) };
-                case ".bytes": return new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
-                default: return new TextAsset { name = name, text = File.ReadAllText(file) };
+                    return new AudioClip { length = (float)BitConverter.ToInt32(wav, 40) / BitConverter.ToInt32(wav, 28) };
+                case ".bytes": return new TextAsset { bytes = File.ReadAllBytes(file) };
+                default: return new TextAsset { text = File.ReadAllText(file) };
             }
         }
     }

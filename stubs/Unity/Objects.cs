@@ -77,6 +77,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
+            Scene.InitSerialized(c, type, 0);
             components.Add(c);
             return c;
         }

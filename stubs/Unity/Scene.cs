@@ -292,6 +292,27 @@ namespace UnityEngine
                         yield return f;
         }
 
+        /// <summary>As Unity's serializer: a serialized string, list, array or serializable class is
+        /// never null, but empty.</summary>
+        internal static void InitSerialized(object obj, Type type, int depth)
+        {
+            foreach (var f in SerializedFields(type))
+            {
+                if (f.GetValue(obj) != null || f.IsInitOnly) continue;
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (depth < 7 && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute)) && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(t);
+                    InitSerialized(value, t, depth + 1);
+                }
+                if (value != null) f.SetValue(obj, value);
+            }
+        }
+
         static void CopyFields(object from, object to, Type type, Dictionary<object, object> map)
         {
             foreach (var f in SerializedFields(type))
@@ -321,6 +342,7 @@ namespace UnityEngine
                 result = list;
                 return true;
             }
+            if (v is Delegate d) { result = CloneDelegate(d, map); return true; }
             if (v is UnityEventBase ev) { result = ev.CopyFor(d => CloneDelegate(d, map)); return true; }
             if (type.IsDefined(typeof(SerializableAttribute)) || type.IsDefined(typeof(CompilerGeneratedAttribute)))
             {
