@@ -39,7 +39,7 @@ namespace Example
             {
                 new Album { name = "Christmas Album", allSongs = new List<SongInfo> {
                     AlbumSong("Jingle Bells", "James Lord Pierpont", true, "Diamond", 0, false, 6f),
-                    AlbumSong("Silent Night", "Franz Xaver Gruber", false, "Diamond", 20, true),
+                    AlbumSong("Silent Night", "Franz Xaver Gruber", false, "Diamond", 25, true),
                     AlbumSong("We Wish You a Merry Christmas", "Traditional", false, "Coin", 30, false) } },
                 new Album { name = "Anime Album", allSongs = new List<SongInfo> {
                     AlbumSong("Unravel", "TK from Ling Tosite Sigure", true, "Diamond", 0, false),
@@ -134,6 +134,11 @@ namespace Example
             s.Canvas = Obj("Canvas", null, 0, 0, false);
             Transform root = s.Canvas.transform;
 
+            // The album panel is up at launch, so its selector loads SongData.dat before anything
+            // saves it; the menu's Start then shows the home panel in its place.
+            s.AlbumPanel = Obj("Album Panel", root);
+            var albums = Add<AlbumSelector>(s.AlbumPanel);
+
             // Menu: top counters, level, bar.
             s.MenuPanel = Obj("Menu Panel", root);
             var menu = Add<MenuPanelTransitions>(s.MenuPanel);
@@ -212,9 +217,7 @@ namespace Example
             }
 
             // Albums and the song list.
-            s.AlbumPanel = Obj("Album Panel", root, 0, 0, false);
             menu.AlbumPanel = s.AlbumPanel;
-            var albums = Add<AlbumSelector>(s.AlbumPanel);
             albums.allAlbums = AlbumCatalogue();
             string[] albumNames = { "Christmas Album", "Anime Album", "Kpop Album", "Pop Album", "Classic Album", "Film Album" };
             var albumButtons = new List<Button>();

@@ -43,7 +43,8 @@ public class MenuPanelTransitions : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows what the other screens saved: hearts, coins ("RewardPref"), diamonds and level.
+    /// Opens on the home panel and shows what the other screens saved: hearts, coins
+    /// ("RewardPref"), diamonds and level.
     /// </summary>
     private void Start()
     {
@@ -51,6 +52,7 @@ public class MenuPanelTransitions : MonoBehaviour
         Coins.text = PlayerPrefs.GetInt("RewardPref").ToString();
         Diamond.text = PlayerPrefs.GetInt("Diamonds").ToString();
         LevelSlider.GetComponent<Slider>().value = PlayerPrefs.GetFloat("LevelSliderValue");
+        OnHomeClick();
     }
 
     public void OnHomeClick()

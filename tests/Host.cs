@@ -23,6 +23,15 @@ namespace Tests
             return scene;
         }
 
+        /// <summary>Starts the game again on the same save folder.</summary>
+        public static Example.GameScene Restart()
+        {
+            StandIns.Engine.Reset();
+            var scene = Example.GameScene.Build();
+            StandIns.Engine.Frame();
+            return scene;
+        }
+
         /// <summary>Runs a typed command, as the player does in the example.</summary>
         public static string Do(string command) => Example.Program.Run(command);
 
