@@ -397,7 +397,7 @@ namespace Example
             // High score popup and results live beside gameplay, which the results hide.
             s.HighScorePopup = Obj("High Score Popup", s.Canvas.transform, 0, 0, false);
             var highScoreText = Label("New High Score", s.HighScorePopup.transform, "New High Score!");
-            Btn("Continue", s.HighScorePopup.transform, "Continue", 0, -3, gm.OnGameOver);
+            Btn("Continue", s.HighScorePopup.transform, "Continue", 0, -3, Show(s.HighScorePopup, false), gm.OnGameOver);
             s.GameOverPopup = Obj("Game Over Popup", s.Canvas.transform, 0, 0, false);
 
             gm.Star1 = stars[0]; gm.Star2 = stars[1]; gm.Star3 = stars[2];
@@ -412,7 +412,8 @@ namespace Example
             pooler.Demo = demo; pooler.DemoMusic = music; pooler.DemoMusic1 = music1;
             spawner.firstTileGenerator = firstTile;
 
-            // The four tile prefabs, kept inactive outside the canvas.
+            // The four tile prefabs, kept inactive outside the canvas. Ten tap tiles outnumber those
+            // on screen at once, and as a multiple of five the same two carry every reward.
             var shared = new object[]
             {
                 "scoreDisplayer", score, "instanceTheme", themes, "tapSound", demo, "EndMarkerReward", rewardCounter, "RewardShower", rewardText,
@@ -423,14 +424,14 @@ namespace Example
             };
             var tiles = new (TileType type, string child, float height)[]
             {
-                (TileType.TapTile, "Tap Tile", 3), (TileType.SlideTileSmall, "Slide Tile Small", 5),
-                (TileType.SlideTileMedium, "Slide Tile Medium", 7), (TileType.SlideTileLong, "Slide Tile Long", 9),
+                (TileType.TapTile, "Tap Tile", 4), (TileType.SlideTileSmall, "Slide Tile Small", 6),
+                (TileType.SlideTileMedium, "Slide Tile Medium", 8), (TileType.SlideTileLong, "Slide Tile Long", 10),
             };
             foreach (var (type, childName, height) in tiles)
             {
                 var prefab = TilePrefab(type, childName, height, shared);
                 s.Prefabs[type.ToString()] = prefab;
-                pooler.pools.Add(new ObjectPooler.Pool { tag = type.ToString(), prefab = prefab, size = type == TileType.TapTile ? 5 : 3 });
+                pooler.pools.Add(new ObjectPooler.Pool { tag = type.ToString(), prefab = prefab, size = type == TileType.TapTile ? 10 : 3 });
             }
             pooler.TapTile = s.Prefabs["TapTile"]; pooler.SlideTileSmall = s.Prefabs["SlideTileSmall"];
             pooler.SlideTileMedium = s.Prefabs["SlideTileMedium"]; pooler.SlideTileLong = s.Prefabs["SlideTileLong"];
@@ -456,9 +457,10 @@ namespace Example
                 results.starList.Add(Img("Result Star " + (i + 1), r, -1 + i, 6, false).gameObject);
                 results.particleList.Add(Particles("Result Star Effect " + (i + 1), r).gameObject);
             }
-            Btn("Songs", r, "Songs", -2, -4, results.OnSongsClick);
-            Btn("Replay", r, "Replay", 0, -4, results.OnReplayClick);
-            Btn("Home", r, "Home", 2, -4, results.OnHomeClick);
+            // Below the menu bar, which the popup covers: a click by name takes these first.
+            Btn("Songs", r, "Songs", -2, -9.5f, results.OnSongsClick);
+            Btn("Replay", r, "Replay", 0, -9.5f, results.OnReplayClick);
+            Btn("Home", r, "Home", 2, -9.5f, results.OnHomeClick);
         }
 
         /// <summary>A tile root (Cube, TileParent, trigger box) whose child 0 holds the tile's controller,

@@ -70,8 +70,18 @@ namespace Example
 
         static IEnumerable<GameObject> Active => StandIns.Engine.Objects.Where(g => g.activeInHierarchy);
 
+        /// <summary>The lowest on screen; a tile already tapped or held is passed over, as a finger
+        /// takes the next tile.</summary>
         static T Lowest<T>(IEnumerable<T> candidates) where T : Component =>
-            candidates.OrderBy(c => c.transform.position.y).FirstOrDefault();
+            candidates.OrderBy(c => Taken(c.transform) ? 1 : 0).ThenBy(c => c.transform.position.y).FirstOrDefault();
+
+        /// <summary>Whether the tile holding this object (its topmost Cube) was already tapped or held.</summary>
+        static bool Taken(Transform t)
+        {
+            Cube tile = null;
+            for (; t != null; t = t.parent) if (t.GetComponent<Cube>() is Cube c) tile = c;
+            return tile != null && tile.isClicked;
+        }
 
         static Button FindButton(string name)
         {

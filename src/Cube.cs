@@ -202,8 +202,8 @@ public class Cube : MonoBehaviour
 
                     // The tile passed its threshold without a tap. If the score beats the stored
                     // high score of the selected album song or home song, the game freezes, the
-                    // music pauses and the data is saved. Otherwise all tiles are destroyed and
-                    // the game-over popup is shown.
+                    // music pauses, the data is saved and the high score popup shows. Otherwise all
+                    // tiles are destroyed and the game-over popup is shown.
                     if (!isClicked)
                     {
                         for (int j = 0; j < AlbumSelector.Instance.allAlbums.allAlbums.Count; j++)
@@ -243,6 +243,10 @@ public class Cube : MonoBehaviour
                             ObjectPooler.Instance.poolDictionary.Clear();
                             GameOverPopup.gameObject.SetActive(true);
                             GameplayPanel.gameObject.SetActive(false);
+                        }
+                        else
+                        {
+                            GameManagerDemo.Instance.GameOverForHighestScrore();
                         }
                         
                     }

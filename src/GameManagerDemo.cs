@@ -357,17 +357,21 @@ public class GameManagerDemo : MonoBehaviour
         }
 
     }
+    /// <summary>
+    /// The high score popup's way on to the results: time runs again, then the results show.
+    /// </summary>
     public void OnGameOver()
     {
+        TimeScaleOff();
         GameOverForNonHighestScrore();
 
     }
 
     /// <summary>
     /// Stops time and audio and shows the high score popup. isgameOver stops any further stars from
-    /// being awarded.
+    /// being awarded. A missed tile above the song's high score calls it.
     /// </summary>
-    void GameOverForHighestScrore()
+    public void GameOverForHighestScrore()
     {
         isgameOver = true;
         if (EndMarkerReward.activeInHierarchy)

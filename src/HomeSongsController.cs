@@ -139,6 +139,7 @@ public class HomeSongsController : MonoBehaviour
 
     public void OnSongClick(string selectedSongName)
     {
+        Instance = this;
         selectedSongNameRef = selectedSongName;
         // Loads the song's timing and speed settings into the menu before it starts.
         for (int i = 0; i < HomePanelController.Instance.allHomeSongs.homeSongsInfo.Count; i++)

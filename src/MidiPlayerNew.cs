@@ -59,6 +59,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClick()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("Songs/" + MenuPanelTransitions.Instance.selectedSong) as TextAsset;
@@ -114,6 +115,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickShapeOfYou()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load(HomeSongsController.Instance.selectedSongNameRef) as TextAsset;
@@ -189,6 +191,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickFadedKitrozon()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("awfk") as TextAsset;
@@ -256,6 +259,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickPerfectKitrozon()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("espk") as TextAsset;
@@ -324,6 +328,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickFakeLove()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("fk") as TextAsset;
@@ -394,6 +399,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickHowLong()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("hlnew") as TextAsset;
@@ -462,6 +468,7 @@ public class MidiPlayerNew : MonoBehaviour
     public void OnSongClickAllofMe()
     {
         noteClip.Clear();
+        noteList.Clear();
         tileTypeList.Clear();
         durationList.Clear();
         TextAsset midiFile = Resources.Load("aomt2") as TextAsset;

@@ -183,7 +183,7 @@ public class TileTapController : MonoBehaviour
     public void TaskonTapTile()
     {
         GameManagerDemo.Instance.tapTileBool = true;
-        GameManagerDemo.Instance.startTime = Time.time;
+        GameManagerDemo.Instance.tapTileStartTime = Time.time;
 
         // The clip is chosen before noteIdentifier advances; once it reaches noteList.Count it
         // wraps to 0, so noteClip must hold at least as many clips as noteList has notes.

@@ -24,6 +24,8 @@ namespace StandIns
         public static void Reset()
         {
             Scene.Clear();
+            GoogleMobileAds.Api.Network.shown.Clear();
+            GoogleMobileAds.Api.Network.failingLoads = 0;
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
@@ -36,6 +38,8 @@ namespace StandIns
     {
         /// <summary>The next count ad loads fail.</summary>
         public static void FailNextLoads(int count) => GoogleMobileAds.Api.Network.failingLoads = count;
+        /// <summary>What the Google ads stand-in has shown: "banner", "interstitial", "rewarded".</summary>
+        public static List<string> Shown => GoogleMobileAds.Api.Network.shown;
     }
 
     public static class Store

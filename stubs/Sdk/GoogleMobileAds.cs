@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): banner, interstitial and rewarded
 // video. No ad network here: a load reports loaded at once, an interstitial shown opens and closes,
 // a rewarded video shown opens, starts, rewards and closes, and a banner keeps shown or hidden.
-// A test may make loads fail through StandIns.Ads.
+// A test may make loads fail, and see what was shown, through StandIns.Ads.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -25,6 +25,7 @@ namespace GoogleMobileAds.Api
     internal static class Network
     {
         internal static int failingLoads;
+        internal static readonly System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
         internal static bool Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
         {
             if (failingLoads > 0)
@@ -46,7 +47,7 @@ namespace GoogleMobileAds.Api
         public bool IsDestroyed { get; private set; }
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
         public void LoadAd(AdRequest request) => Network.Load(this, OnAdLoaded, OnAdFailedToLoad);
-        public void Show() => IsShown = !IsDestroyed;
+        public void Show() { IsShown = !IsDestroyed; if (IsShown) Network.shown.Add("banner"); }
         public void Hide() => IsShown = false;
         public void Destroy() { IsShown = false; IsDestroyed = true; }
     }
@@ -65,6 +66,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
+            Network.shown.Add("interstitial");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
@@ -88,6 +90,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
+            Network.shown.Add("rewarded");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
