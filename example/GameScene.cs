@@ -320,6 +320,7 @@ namespace Example
             volume.volumeController.onValueChanged.AddListener(v => volume.VolumeController());
 
             s.RateUsPopup = Obj("Rate Us Popup", root, 0, 0, false);
+            settings.RateUsPopUp = s.RateUsPopup;
             var rateUs = Add<RateUsPopupController>(s.RateUsPopup);
             for (int i = 0; i < 5; i++)
             {

@@ -15,7 +15,7 @@ public class RateUsPopupController : MonoBehaviour
             rateUsStars[i].GetComponent<Image>().color = new Color(1f, 1f, 0f, 1f);
         }
 
-        for (int i = PlayerPrefs.GetInt("RateNo"); i < 4; i++)
+        for (int i = PlayerPrefs.GetInt("RateNo") + 1; i < 4; i++)
         {
             rateUsStars[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         }
