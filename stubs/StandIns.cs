@@ -30,7 +30,7 @@ namespace StandIns
             Time.frameCount = 0;
             Time.timeScale = 1;
             AudioListener.pause = false;
-            Input.pressPending = Input.releasePending = Input.down = Input.up = Input.held = false;
+            Input.pressPending = Input.releasePending = Input.down = Input.up = false;
         }
     }
 

@@ -25,6 +25,19 @@ namespace Tests
             Assert.Fail("no " + child + " came");
         }
 
+        /// <summary>Taps the round's first four tiles (all tap tiles) as they come down, then lets the
+        /// fifth, which carries the reward, come into view.</summary>
+        static void TapFourTilesAndWaitForTheFifth(Example.GameScene scene)
+        {
+            for (int tapped = 0; tapped < 4;)
+            {
+                var next = Host.NextTile(scene);
+                if (next != null && next.position.y < 12) { Host.Do("click Tap Tile"); tapped++; }
+                StandIns.Engine.Frame();
+            }
+            Host.Do("frames 40");
+        }
+
         static void WaitUntilBelow(Transform tile, float y)
         {
             while (tile.position.y > y) StandIns.Engine.Frame();
@@ -141,13 +154,7 @@ namespace Tests
         {
             var scene = Host.Scene();
             Host.Do("click Let Her Go");
-            for (int tapped = 0; tapped < 4;)
-            {
-                var next = Host.NextTile(scene);
-                if (next != null && next.position.y < 12) { Host.Do("click Tap Tile"); tapped++; }
-                StandIns.Engine.Frame();
-            }
-            Host.Do("frames 40");
+            TapFourTilesAndWaitForTheFifth(scene);
             var fifth = Host.NextTile(scene);
             var glitter = fifth.GetChild(0).GetChild(3);
             Assert.True(glitter.gameObject.activeSelf);
@@ -255,13 +262,7 @@ namespace Tests
         {
             var scene = Host.Scene();
             Host.Do("click Let Her Go");
-            for (int tapped = 0; tapped < 4;)
-            {
-                var next = Host.NextTile(scene);
-                if (next != null && next.position.y < 12) { Host.Do("click Tap Tile"); tapped++; }
-                StandIns.Engine.Frame();
-            }
-            Host.Do("frames 40");
+            TapFourTilesAndWaitForTheFifth(scene);
             Host.Do("click Glitter");
             float roundStart = Game.startTime;
             Host.Do("seconds 8");

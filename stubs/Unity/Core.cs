@@ -25,18 +25,15 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool pressPending, releasePending, down, up, held;
+        internal static bool pressPending, releasePending, down, up;
         internal static void BeginFrame()
         {
             down = pressPending; up = releasePending;
-            if (down) held = true;
-            if (up) held = false;
             pressPending = releasePending = false;
         }
         internal static void EndFrame() { down = up = false; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
     }
 
     public static class Debug
@@ -83,7 +80,6 @@ namespace UnityEngine
         public static float GetFloat(string key) => Values.TryGetValue(key, out var v) && !(v is string) ? Convert.ToSingle(v) : 0f;
         public static string GetString(string key) => Values.TryGetValue(key, out var v) && v is string s ? s : "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void Save() { }
     }
 
     /// <summary>Public and [SerializeField] fields only, as Unity's JsonUtility; handed to Json.NET.</summary>
@@ -205,7 +201,7 @@ namespace UnityEngine
     /// <summary>An axis-aligned box of the given size, centred on the object's position.</summary>
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override bool Overlaps(Collider2D other)
         {
             if (!(other is BoxCollider2D b)) return false;

@@ -42,7 +42,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -123,7 +122,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public Transform root => parentTransform == null ? this : parentTransform.root;
 
         public Vector3 position
         {
@@ -155,8 +153,6 @@ namespace UnityEngine
             if (wasActive && !isActive) Scene.Deactivate(owner);
             else if (!wasActive && isActive) Scene.Activate(owner);
         }
-
-        public bool IsChildOf(Transform other) => this == other || (parentTransform != null && parentTransform.IsChildOf(other));
     }
 
     public class RectTransform : Transform
@@ -206,8 +202,6 @@ namespace UnityEngine
             return m == null ? null : Scene.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) => Scene.coroutines.Where(c => c.owner == (object)this && c.methodName == methodName).ToList().ForEach(c => c.done = true);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Scene.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Scene.invokes.Add(new Scene.PendingInvoke { target = this, method = methodName, at = Time.time + time });
     }
 }

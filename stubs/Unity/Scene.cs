@@ -267,7 +267,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            var g = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = source.active };
+            var g = new GameObject(source.name) { tag = source.tag, active = source.active };
             map[source] = g;
             var st = source.transform;
             var t = g.transform;

@@ -29,7 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() => Call();
     }
 
@@ -65,10 +64,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable
     {
@@ -100,7 +96,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+    public enum EventTriggerType { PointerDown = 2 }
     public class BaseEventData { }
 
     /// <summary>Pointer events wired in the scene; Instantiate copies them like a button's listeners.</summary>
