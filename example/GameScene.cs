@@ -507,11 +507,12 @@ namespace Example
                 for (int i = 0; i < 4; i++) particles[i] = Particles("Particle Effect " + (i + 1), tile.transform).gameObject;
                 Obj("Sparks", particles[1].transform);
                 Obj("Trail", particles[1].transform);
+                var headStart = Obj("Head Start", tile.transform, 0, -height / 2 + 1);
                 float fillStart = type == TileType.SlideTileSmall ? 0.24f : 0.17f;
                 fill.fillAmount = fillStart;
                 Set(hold, shared);
                 Set(hold, "FillColor", fill.gameObject, "Head", head.gameObject, "SlideTileTip", tip.gameObject,
-                    "HeadStarter", Obj("Head Start", tile.transform, 0, -height / 2 + 1), "HeadEnder", Obj("Head End", tile.transform, 0, height / 2 - 1),
+                    "HeadStarter", headStart, "HeadEnder", Obj("Head End", tile.transform, 0, height / 2 - 1),
                     "HeadEnderButterfly", Obj("Head End Butterfly", tile.transform, 0, height / 2 - 1.5f),
                     "SpareElement", Img("Glow", tile.transform).gameObject, "SpareElement2", Img("Head Extra", tile.transform).gameObject,
                     "ButterflyImg", Img("Butterfly", tile.transform, 0, 0, false).gameObject,
@@ -526,7 +527,7 @@ namespace Example
                 entry.callback.AddListener(data => press());
                 entry.callback.AddListener(data => cube.IsPressed());
                 trigger.triggers.Add(entry);
-                Set(cube, "FillColor", fill.gameObject, "Head", head.gameObject, "HeadStarter", hold.GetType().GetField("HeadStarter").GetValue(hold), "OriginalFillAmt", fillStart);
+                Set(cube, "FillColor", fill.gameObject, "Head", head.gameObject, "HeadStarter", headStart, "OriginalFillAmt", fillStart);
             }
             var endMarker = Obj("End Marker", root.transform, 0, height);
             var endMarkerGlitter = Obj("End Marker Glitter", root.transform, 0, height + 1);

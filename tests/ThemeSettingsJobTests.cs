@@ -13,8 +13,10 @@ namespace Tests
     {
         static ThemeUITransitions Themes => ThemeUITransitions.Instance;
 
-        static string Captured(TextWriter original, Action action, bool error)
+        /// <summary>What an action writes to standard output, or to standard error.</summary>
+        static string Captured(Action action, bool error)
         {
+            TextWriter original = error ? Console.Error : Console.Out;
             var writer = new StringWriter();
             if (error) Console.SetError(writer); else Console.SetOut(writer);
             try { action(); }
@@ -97,7 +99,7 @@ namespace Tests
             Host.Do("click Rate Us");
             Host.Do("frames 1");
             Assert.Equal(new[] { true, true, true, false, false }, Lit());
-            string printed = Captured(Console.Out, () => Host.Do("click Rate Now"), false);
+            string printed = Captured(() => Host.Do("click Rate Now"), false);
             Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", printed);
             Host.Do("click Later");
             Assert.False(scene.RateUsPopup.activeSelf);
@@ -132,7 +134,7 @@ namespace Tests
         {
             Host.Scene();
             Host.Do("click Settings");
-            string logged = Captured(Console.Error, () => Host.Do("click Invite"), true);
+            string logged = Captured(() => Host.Do("click Invite"), true);
             Assert.Contains("Invite not sent: cancelled", logged);
         }
 
