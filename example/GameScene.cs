@@ -207,9 +207,16 @@ namespace Example
                 song.instanceIfNotYetCreated = gameManager;
                 homeController.allHomeSongsS.Add(row.gameObject);
             }
+            // The menu's default song and its catalogue timing, which the first two featured titles
+            // load until another song is chosen.
+            var defaultSong = homeController.allHomeSongs.homeSongsInfo[0];
+            menu.selectedSong = defaultSong.songName; menu.midMinDuration = defaultSong.midminDuration; menu.midDuration = defaultSong.midDuration;
+            menu.midMaxDuration = defaultSong.midmaxDuration; menu.fallSpeed = defaultSong.speed; menu.endlessFallSpeed = defaultSong.endlessSpeed;
+            menu.songDuration = defaultSong.songDuration;
             for (int i = 0; i < FeaturedTitles.Length; i++)
             {
                 var title = Btn("Featured " + FeaturedTitles[i], s.HomePanel.transform, FeaturedTitles[i], -3 + i * 2, 7);
+                if (i < 2) title.onClick.AddListener(midiPlayer.OnSongClick);
                 var click = Add<HomeSongsClickController>(title.gameObject);
                 click.songName = title.GetComponentInChildren<Text>();
                 click.Gameplay = s.Gameplay;

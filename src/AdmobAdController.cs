@@ -96,9 +96,9 @@ public class AdmobAdController : MonoBehaviour
 		}
 		UnityAdsManager.Instance.ShowRewardedVideo(delegate (RewardResult videoEvent)
 		{
-			// The preloader is hidden only for Skipped, Failed or None. Finished and Opened leave
-			// it showing.
-			if (videoEvent == RewardResult.Skipped || videoEvent == RewardResult.Failed || videoEvent == RewardResult.None)
+			// The preloader is hidden once the video has ended: Finished, Skipped, Failed or None.
+			// Opened leaves it showing.
+			if (videoEvent == RewardResult.Finished || videoEvent == RewardResult.Skipped || videoEvent == RewardResult.Failed || videoEvent == RewardResult.None)
 			{
 				if (preloader != null)
 				{

@@ -196,8 +196,7 @@ public class HomeSongsController : MonoBehaviour
         }
         else if (isLocked == 2)
         {
-            // The callback fires on every video event, so OPENED or FAILED also unlock; this
-            // unlock is not saved to disk.
+            // A finished video unlocks the song and saves it, as the diamond and coin unlocks do.
             AdmobAdController.SharedManager.ShowRewardedVideo(delegate
             {
                 for (int j = 0; j < HomePanelController.Instance.allHomeSongs.homeSongsInfo.Count; j++)
@@ -211,6 +210,7 @@ public class HomeSongsController : MonoBehaviour
                         Base.sprite = PlayBase;
                         isLocked = 0;
                         songStatus = true;
+                        HomePanelController.Instance.SaveSongData();
                         break;
                     }
                 }
@@ -248,14 +248,14 @@ public class HomeSongsController : MonoBehaviour
             {
                 if (onContinueClickFirstCheckRestrictor && !oneContinueClick)
                 {
-                    // Runs on every video event, so diamonds may be added more than once per
-                    // video.
+                    // The offer is taken once: saved, so it stays taken after Home reloads the file.
                     AdmobAdController.SharedManager.ShowRewardedVideo(delegate
                     {
                         PlayerPrefs.SetInt("Diamonds", PlayerPrefs.GetInt("Diamonds") + 20);
                         MenuPanelTransitions.Instance.Diamond.text = PlayerPrefs.GetInt("Diamonds").ToString();
                         HomePanelController.Instance.allHomeSongs.homeSongsInfo[isRewardableIndex].isRewardable = false;
                         isRewardable = false;
+                        HomePanelController.Instance.SaveSongData();
                     });
                     AlertPopup.SetActive(false);
                 }
@@ -304,6 +304,7 @@ public class HomeSongsController : MonoBehaviour
         MenuPanelTransitions.Instance.Coins.text = PlayerPrefs.GetInt("RewardPref").ToString();
         AlertPopupForCoins.SetActive(false);
         Gameplay.SetActive(true);
+        HomePanel.SetActive(false);
         for (int i = 0; i < HomePanelController.Instance.allHomeSongs.homeSongsInfo.Count; i++)
         {
             if (selectedSongNameRef.Equals(HomePanelController.Instance.allHomeSongs.homeSongsInfo[i].songName))

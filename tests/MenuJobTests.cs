@@ -77,6 +77,9 @@ namespace Tests
 
             Host.Do("click Shape of You");
             Host.Do("click Continue");
+            scene = Host.Restart();
+            Host.Do("click Shape of You");
+            Host.Do("click Continue");
             Assert.Equal(20, PlayerPrefs.GetInt("Diamonds"));
             Assert.False(scene.Gameplay.activeSelf);
 
@@ -97,10 +100,12 @@ namespace Tests
             var faded = HomeSong(scene, "Faded");
             Assert.True(faded.songStatus);
             Assert.Same(faded.PlayImg, faded.Play.sprite);
+            scene = Host.Restart();
             Host.Do("click Faded");
             Assert.True(scene.Gameplay.activeSelf);
 
             scene = Host.Scene();
+            Host.Do("frames 2");
             Host.Do("click Perfect");
             Assert.Contains("Message: You Dont Have enough coins", Host.Do("show"));
             Assert.False(GameObject.Find("Continue Coins"));
@@ -111,6 +116,9 @@ namespace Tests
             Assert.Equal(10, PlayerPrefs.GetInt("RewardPref"));
             Assert.True(scene.Gameplay.activeSelf);
             Assert.Contains("\"songName\":\"Perfect\",\"status\":true", File.ReadAllText(HomePanelController.pathName));
+            Host.Do("click Exit");
+            Host.Do("frames 2");
+            Assert.Contains("Play, sprite Play", Host.Do("show Home Song Perfect"));
         }
 
         [Fact]
@@ -122,8 +130,6 @@ namespace Tests
             Assert.True(GoogleMobileAds.Api.RewardBasedVideoAd.Instance.IsLoaded());
             Assert.False(scene.Gameplay.activeSelf);
 
-            Host.Do("click Let Her Go");
-            Host.Do("click Exit");
             Host.Do("click Featured Fur Elise");
             Assert.True(scene.Gameplay.activeSelf);
             Host.Do("seconds 1");

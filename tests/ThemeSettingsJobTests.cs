@@ -67,7 +67,7 @@ namespace Tests
             Host.Do("click Play");
             Assert.True(scene.Gameplay.activeSelf);
             Assert.Equal("Let Her Go", MenuPanelTransitions.Instance.selectedSong);
-            Assert.Equal(11f, MenuPanelTransitions.Instance.fallSpeed);
+            Assert.Equal(6f, MenuPanelTransitions.Instance.fallSpeed);
             Assert.Contains("sprite: Themes/Glitter Theme Preview/BG", Host.Do("show Background"));
             Assert.All(GameManagerDemo.Instance.bgGrid, g => Assert.Equal(0.59f, g.color.r));
             Host.Do("frames 2");
@@ -199,6 +199,7 @@ namespace Tests
             bool watched = false;
             ads.ShowRewardedVideo(() => watched = true);
             Assert.True(watched);
+            Assert.False(scene.Preloader.activeSelf);
 
             var events = new System.Collections.Generic.List<RewardedVideoEvent>();
             GoogleMobileAdsManager.Instance.ShowRewardedVideo(events.Add);
