@@ -26,10 +26,11 @@ namespace Example
 
         // ---- the catalogues, as the inspector holds them ----
 
-        static SongInfo AlbumSong(string name, string author, bool unlocked, string currency, int price, bool rewardable, float duration = 30f) =>
+        /// <summary>Every song is unlocked here; AlbumSelector.DataStore locks a new player's.</summary>
+        static SongInfo AlbumSong(string name, string author, string currency, int price, bool rewardable, float duration = 30f) =>
             new SongInfo
             {
-                name = name, authorName = author, status = unlocked, sprite = currency, itemText = price, isRewardable = rewardable,
+                name = name, authorName = author, status = true, sprite = currency, itemText = price, isRewardable = rewardable,
                 midminDuration = 350, midDuration = 600, midmaxDuration = 850, speed = 6f, endlessSpeed = 8f, songDuration = duration,
             };
 
@@ -38,24 +39,24 @@ namespace Example
             allAlbums = new List<Album>
             {
                 new Album { name = "Christmas Album", allSongs = new List<SongInfo> {
-                    AlbumSong("Jingle Bells", "James Lord Pierpont", true, "Diamond", 0, false, 6f),
-                    AlbumSong("Silent Night", "Franz Xaver Gruber", false, "Diamond", 25, true),
-                    AlbumSong("We Wish You a Merry Christmas", "Traditional", false, "Coin", 30, false) } },
+                    AlbumSong("Jingle Bells", "James Lord Pierpont", "Diamond", 0, false, 6f),
+                    AlbumSong("Silent Night", "Franz Xaver Gruber", "Diamond", 25, true),
+                    AlbumSong("We Wish You a Merry Christmas", "Traditional", "Coin", 30, false) } },
                 new Album { name = "Anime Album", allSongs = new List<SongInfo> {
-                    AlbumSong("Unravel", "TK from Ling Tosite Sigure", true, "Diamond", 0, false),
-                    AlbumSong("Blue Bird", "Ikimono-gakari", false, "Diamond", 40, true) } },
+                    AlbumSong("Unravel", "TK from Ling Tosite Sigure", "Diamond", 0, false),
+                    AlbumSong("Blue Bird", "Ikimono-gakari", "Diamond", 40, true) } },
                 new Album { name = "Kpop Album", allSongs = new List<SongInfo> {
-                    AlbumSong("Dynamite", "BTS", true, "Diamond", 0, false),
-                    AlbumSong("Kill This Love", "Blackpink", false, "Coin", 60, false) } },
+                    AlbumSong("Dynamite", "BTS", "Diamond", 0, false),
+                    AlbumSong("Kill This Love", "Blackpink", "Coin", 60, false) } },
                 new Album { name = "Pop Album", allSongs = new List<SongInfo> {
-                    AlbumSong("Someone Like You", "Adele", true, "Diamond", 0, false),
-                    AlbumSong("Shake It Off", "Taylor Swift", false, "Diamond", 30, true) } },
+                    AlbumSong("Someone Like You", "Adele", "Diamond", 0, false),
+                    AlbumSong("Shake It Off", "Taylor Swift", "Diamond", 30, true) } },
                 new Album { name = "Classic Album", allSongs = new List<SongInfo> {
-                    AlbumSong("Moonlight Sonata", "Ludwig van Beethoven", false, "Diamond", 10, true),
-                    AlbumSong("Canon in D", "Johann Pachelbel", false, "Coin", 20, false) } },
+                    AlbumSong("Moonlight Sonata", "Ludwig van Beethoven", "Diamond", 10, true),
+                    AlbumSong("Canon in D", "Johann Pachelbel", "Coin", 20, false) } },
                 new Album { name = "Film Album", allSongs = new List<SongInfo> {
-                    AlbumSong("My Heart Will Go On", "Celine Dion", true, "Diamond", 0, false),
-                    AlbumSong("City of Stars", "Ryan Gosling", false, "Diamond", 50, false) } },
+                    AlbumSong("My Heart Will Go On", "Celine Dion", "Diamond", 0, false),
+                    AlbumSong("City of Stars", "Ryan Gosling", "Diamond", 50, false) } },
             }
         };
 

@@ -34,8 +34,9 @@ public class AlbumSelector : MonoBehaviour {
 
     }
     /// <summary>
-    /// Loads saved data when the file exists. Otherwise allAlbums keeps its inspector value. Either
-    /// way the data is written straight back, so the file always exists once Start has run.
+    /// Loads saved data when the file exists. Otherwise allAlbums keeps its inspector value, with a
+    /// new player's songs locked by DataStore. Either way the data is written straight back, so the
+    /// file always exists once Start has run.
     /// </summary>
     void Start () {
         if (File.Exists(pathName))
@@ -45,7 +46,7 @@ public class AlbumSelector : MonoBehaviour {
         else
         {
             PlayerPrefs.SetInt("SaveStatus", 1);
-
+            DataStore();
         }
         if (PlayerPrefs.GetInt("SaveStatus") == 0)
         {

@@ -220,6 +220,7 @@ public class SongClickFunctionality : MonoBehaviour
                 songWhiteBase.SetActive(false);
                 songYellowBase.SetActive(true);
                 Gameplay.SetActive(true);
+                SongListPanel.SetActive(false);
             }
         }
         else if (itemIdentifier == 2)
@@ -251,6 +252,7 @@ public class SongClickFunctionality : MonoBehaviour
                 songWhiteBase.SetActive(false);
                 songYellowBase.SetActive(true);
                 Gameplay.SetActive(true);
+                SongListPanel.SetActive(false);
             }
         }
 

@@ -227,9 +227,14 @@ namespace Tests
             Assert.Equal(5, PlayerPrefs.GetInt("Diamonds"));
             Assert.True(AlbumSong("Silent Night").status);
             Assert.True(scene.Gameplay.activeSelf);
+            Assert.False(scene.SongListPanel.activeSelf);
 
             Host.Do("click Exit");
             Host.Do("click Songs");
+            Host.Do("click Anime Album");
+            Host.Do("frames 1");
+            Assert.DoesNotContain("Song Name: Jingle Bells", Host.Do("show"));
+            Host.Do("click Back");
             Host.Do("click Christmas Album");
             Host.Do("click We Wish You ...");
             Host.Do("click Exit");
@@ -239,17 +244,19 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_DataStoreLocksAllButEachAlbumsFirstSongAndEveryClassicSong()
+        public void Job9_ANewPlayersSongsAreLockedButEachAlbumsFirstAndEveryClassicSong()
         {
             Host.Scene();
-            Host.Do("click Songs");
-            Host.Do("frames 2");
-            AlbumSelector.Instance.allAlbums.allAlbums.ForEach(a => a.allSongs.ForEach(s => s.status = true));
-            AlbumSelector.Instance.DataStore();
             var albums = JsonUtility.FromJson<AllAlbums>(File.ReadAllText(AlbumSelector.pathName)).allAlbums;
             foreach (var album in albums)
                 for (int i = 0; i < album.allSongs.Count; i++)
                     Assert.Equal(i == 0 && album.name != "Classic Album", album.allSongs[i].status);
+
+            AlbumSong("Canon in D").status = true;
+            AlbumSelector.Instance.SaveSongData();
+            Host.Restart();
+            Assert.True(AlbumSong("Canon in D").status);
+            Assert.False(AlbumSong("Blue Bird").status);
         }
     }
 }
