@@ -387,10 +387,12 @@ public class GameManagerDemo : MonoBehaviour
 
     /// <summary>
     /// Clears every spawned tile, including the blink clone, and empties the pool dictionary. Any
-    /// pooled references held elsewhere must be rebuilt before the next spawn.
+    /// pooled references held elsewhere must be rebuilt before the next spawn. isgameOver stops any
+    /// further stars under the results.
     /// </summary>
     public void GameOverForNonHighestScrore()
     {
+        isgameOver = true;
         overLayPanel.SetActive(true);
         foreach (Transform a in CloneParent.transform)
             Destroy(a.gameObject);

@@ -162,6 +162,10 @@ public class HomeSongsController : MonoBehaviour
         MenuPanelTransitions.Instance.selectedSong = selectedSongName;
         MidiPlayerNew.Instance.OnSongClick();
         GameManagerDemo.Instance.selectedHomeSong = selectedSongNameRef;
+        // As the album path clears the home song, this clears the album song played last, so only
+        // this song gets the round's stars and high score.
+        AlbumSelector.Instance.selectedSongName = string.Empty;
+        GameManagerDemo.Instance.InstanceSongListController.selectedSongName = string.Empty;
         if (songStatus)
         {
             PlayerPrefs.SetString("LastSongPlayed", selectedSongNameRef);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -127,28 +128,14 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        // Ascending bubble sort so the first and last entries are the shortest and longest
-        // durations. It sorts durationList in place, so after this step the list no longer follows
-        // titledata order.
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        // titledata needs at least one entry, because with none this index is -1 and throws.
+        // The shortest and longest durations set the thresholds; durationList keeps titledata
+        // order, so the tiles follow the song. titledata needs at least one entry: Max and Min
+        // throw on an empty list.
         // Example: min 100 and max 900 give a mean of 500, a top quarter of 700 and a bottom
         // quarter of 300. So up to 300 is a tap, up to 500 a small slide, up to 700 a medium
         // slide, and above 700 a long slide.
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         // This is the midpoint of the range, not the average of all durations.
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
@@ -203,21 +190,8 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
         float bottomQuarterAvg = (minDuration + meanDuration) / 2;
@@ -271,21 +245,8 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
         float bottomQuarterAvg = (minDuration + meanDuration) / 2;
@@ -322,7 +283,7 @@ public class MidiPlayerNew : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads "fk" and sorts like the range-based variants, but classifies with fixed tick bounds of
+    /// Loads "fk" like the range-based variants, but classifies with fixed tick bounds of
     /// 400, 800 and 1200.
     /// </summary>
     public void OnSongClickFakeLove()
@@ -340,21 +301,8 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
         float bottomQuarterAvg = (minDuration + meanDuration) / 2;
@@ -411,21 +359,8 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
         float bottomQuarterAvg = (minDuration + meanDuration) / 2;
@@ -480,21 +415,8 @@ public class MidiPlayerNew : MonoBehaviour
             durationList.Add(songData.titledata[i].durationInTicks);
         }
 
-        for (int i = 0; i < durationList.Count - 1; i++)
-        {
-            for (int j = 0; j < durationList.Count - i - 1; j++)
-            {
-                if (durationList[j] > durationList[j + 1])
-                {
-                    float temp = durationList[j];
-                    durationList[j] = durationList[j + 1];
-                    durationList[j + 1] = temp;
-                }
-            }
-        }
-
-        float maxDuration = durationList[durationList.Count - 1];
-        float minDuration = durationList[0];
+        float maxDuration = durationList.Max();
+        float minDuration = durationList.Min();
         float meanDuration = (maxDuration + minDuration) / 2;
         float topQuarterAvg = (maxDuration + meanDuration) / 2;
         float bottomQuarterAvg = (minDuration + meanDuration) / 2;

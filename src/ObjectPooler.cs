@@ -105,9 +105,12 @@ public class ObjectPooler : MonoBehaviour
 
     void Start()
     {
-        // Start runs after OnEnable, so OnEnable reads the previously saved volume and the volume
-        // is then forced back to 1.
-        PlayerPrefs.SetFloat("SoundVolume",1);
+        // Start runs after OnEnable, which read the saved volume. Only a new player, with none
+        // saved, gets 1 here; a saved volume is kept.
+        if (!PlayerPrefs.HasKey("SoundVolume"))
+        {
+            PlayerPrefs.SetFloat("SoundVolume",1);
+        }
         Demo.volume = PlayerPrefs.GetFloat("SoundVolume");
     }
 

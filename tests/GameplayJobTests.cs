@@ -49,18 +49,17 @@ namespace Tests
             Host.Scene();
             Host.Do("click Let Her Go");
             Host.Do("click Exit");
-            var cases = new (string song, string close, int[] counts)[]
+            var cases = new (string song, string close, string types)[]
             {
-                ("Shape of You", "Exit", new[] { 14, 2, 2, 2 }), ("Faded", null, new[] { 14, 2, 2, 2 }),
-                ("Perfect", "Close", new[] { 14, 2, 2, 2 }), ("How Long", "Exit", new[] { 14, 4, 2, 0 }),
-                ("All of Me", "Exit", new[] { 14, 0, 2, 4 }), ("Fake Love", "Exit", new[] { 14, 4, 2, 0 }),
+                ("Shape of You", "Exit", "TTTTTSTMTLTTTTSTMTTL"), ("Faded", null, "TTTTTSTMTLTTTTSTMTTL"),
+                ("Perfect", "Close", "TTTTTSTMTLTTTTSTMTTL"), ("How Long", "Exit", "TTTTTSTSTMTTTTSTSTTM"),
+                ("All of Me", "Exit", "TTTTTMTLTLTTTTMTLTTL"), ("Fake Love", "Exit", "TTTTTSTSTMTTTTSTSTTM"),
             };
-            foreach (var (song, close, counts) in cases)
+            foreach (var (song, close, types) in cases)
             {
                 Assert.False(MidiPlayerNew.isFakeLove);
                 Host.Do("click " + song);
-                var types = MidiPlayerNew.Instance.tileTypeList;
-                Assert.Equal(counts, new[] { TileType.TapTile, TileType.SlideTileSmall, TileType.SlideTileMedium, TileType.SlideTileLong }.Select(t => types.Count(x => x == t)));
+                Assert.Equal(types, string.Concat(MidiPlayerNew.Instance.tileTypeList.Select(t => t == TileType.TapTile ? 'T' : t.ToString()[9])));
                 Assert.Equal(20, MidiPlayerNew.Instance.noteList.Count);
                 Assert.Equal(20, MidiPlayerNew.Instance.noteClip.Count);
                 if (close != null) Host.Do("click " + close);
@@ -73,7 +72,7 @@ namespace Tests
         {
             var scene = Host.Scene();
             PlayerPrefs.SetInt("Heart", 5);
-            Host.Do("click Let Her Go");
+            Host.Do("click Fake Love");
             Assert.Equal(4, PlayerPrefs.GetInt("Heart"));
             Assert.Equal("4", MenuPanelTransitions.Instance.Heart.text);
             Assert.Equal(0f, Game.score);
@@ -82,7 +81,7 @@ namespace Tests
             var seen = new List<(string type, int column)>();
             var active = new HashSet<GameObject>();
             Transform first = null;
-            for (int step = 0; step < 64 * 20 && seen.Count < 22; step++)
+            for (int step = 0; step < 64 * 40 && seen.Count < 26; step++)
             {
                 Host.Play(scene, 1f / 64);
                 var now = scene.Tiles.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
@@ -92,7 +91,7 @@ namespace Tests
                 if (first == null) { first = now.First(); float y = first.position.y; Host.Do("frames 64"); Assert.Equal(6f, y - first.position.y, 1); }
             }
             var order = MidiPlayerNew.Instance.tileTypeList;
-            Assert.Equal(Enumerable.Range(0, 22).Select(i => order[i % order.Count] + "_Parent(Clone)"), seen.Select(s => s.type));
+            Assert.Equal(Enumerable.Range(0, 26).Select(i => order[i % order.Count] + "_Parent(Clone)"), seen.Select(s => s.type));
             for (int i = 1; i < seen.Count; i++) Assert.NotEqual(seen[i - 1].column, seen[i].column);
             Assert.Empty(StandIns.Engine.Errors);
         }
@@ -224,22 +223,28 @@ namespace Tests
             Assert.True(scene.GameOverPopup.activeSelf);
             Host.Do("frames 1");
             Assert.Equal(0, scene.Tiles.transform.childCount);
+            Host.Do("seconds 10");
+            Assert.Equal(0, Game.starCounter);
+            Assert.DoesNotContain("\"starCount\":1", File.ReadAllText(HomePanelController.pathName));
         }
 
         [Fact]
         public void Job17_AMissEndsTheRoundOrAboveTheHighScoreShowsThePopupFirst()
         {
             var scene = Host.Scene();
-            Host.Do("click Let Her Go");
+            PlayerPrefs.SetInt("Heart", 5);
+            Host.Do("click Songs");
+            Host.Do("click Anime Album");
+            Host.Do("click Unravel");
             Host.Do("seconds 6");
             Assert.True(scene.GameOverPopup.activeSelf);
             Assert.False(scene.Gameplay.activeSelf);
             Assert.False(scene.HighScorePopup.activeSelf);
             Assert.Equal(0, scene.Tiles.transform.childCount);
 
-            Host.Do("click Replay");
-            Host.Do("seconds 1");
-            Host.Do("click Tap Tile");
+            Host.Do("click Home");
+            Host.Do("click Let Her Go");
+            Host.Play(scene, 11);
             Host.Do("seconds 6");
             Assert.True(scene.HighScorePopup.activeSelf);
             Assert.Equal(0f, Time.timeScale);
@@ -248,8 +253,11 @@ namespace Tests
             Host.Do("click Continue");
             Assert.True(scene.GameOverPopup.activeSelf);
             Assert.False(scene.HighScorePopup.activeSelf);
-            Assert.Contains("High Score: HighScore : 1", Host.Do("show"));
-            Assert.Contains("\"songName\":\"Let Her Go\",\"status\":true,\"isLocked\":0,\"starCount\":0,\"isRewardable\":false,\"highScore\":1", File.ReadAllText(HomePanelController.pathName));
+            int high = Mathf.RoundToInt(Game.score);
+            Assert.Contains("High Score: HighScore : " + high, Host.Do("show"));
+            Assert.Contains("\"songName\":\"Let Her Go\",\"status\":true,\"isLocked\":0,\"starCount\":1,\"isRewardable\":false,\"highScore\":" + high, File.ReadAllText(HomePanelController.pathName));
+            var unravel = JsonUtility.FromJson<AllAlbums>(File.ReadAllText(AlbumSelector.pathName)).allAlbums[1].allSongs[0];
+            Assert.Equal(("Unravel", 0, 0), (unravel.name, unravel.starCount, unravel.highScore));
             Host.Do("click Home");
             Host.Do("click Themes");
             Host.Do("click Glitter Theme");

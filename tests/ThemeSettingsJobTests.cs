@@ -151,13 +151,16 @@ namespace Tests
             Host.Do("click Home");
             Host.Do("click Let Her Go");
             Host.Do("frames 2");
+            Assert.Equal(1f, ObjectPooler.Instance.Demo.volume);
             Host.Do("click Exit");
             Host.Do("click Settings");
             Host.Do("slide Volume 0.4");
             Assert.Equal(0.4f, PlayerPrefs.GetFloat("SoundVolume"));
-            Host.Do("click Home");
+            Host.Restart();
             Host.Do("click Let Her Go");
+            Host.Do("frames 2");
             Assert.Equal(0.4f, ObjectPooler.Instance.Demo.volume);
+            Assert.Equal(0.4f, PlayerPrefs.GetFloat("SoundVolume"));
         }
 
         [Fact]
