@@ -96,14 +96,15 @@ public class AdmobAdController : MonoBehaviour
 		}
 		UnityAdsManager.Instance.ShowRewardedVideo(delegate (RewardResult videoEvent)
 		{
-			// The preloader is hidden once the video has ended: Finished, Skipped, Failed or None.
-			// Opened leaves it showing.
+			// The preloader is hidden and audio resumes once the video has ended: Finished, Skipped,
+			// Failed or None. Opened leaves it showing.
 			if (videoEvent == RewardResult.Finished || videoEvent == RewardResult.Skipped || videoEvent == RewardResult.Failed || videoEvent == RewardResult.None)
 			{
 				if (preloader != null)
 				{
 					preloader.SetActive(false);
 				}
+				AudioListener.pause = false;
 			}
 			// The reward callback runs only when the video finished.
 			bool flag = videoEvent == RewardResult.Finished;

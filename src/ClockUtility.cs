@@ -106,9 +106,9 @@ public class ClockTimer
 	//========================================= 
 	public void Update()
 	{
-		// Subtracts whole frames while enough time remains; the final partial frame clamps to 0
-		// instead of going negative.
-		if (time >= Time.deltaTime)
+		// Subtracts whole frames while more than a frame remains; the final frame, whole or
+		// partial, clamps to 0 instead of going negative and raises expiry.
+		if (time > Time.deltaTime)
 		{
 			time -= Time.deltaTime;
 		}

@@ -86,8 +86,8 @@ public class GameOverPopupTransitions : MonoBehaviour
         PlayerPrefs.SetInt("RewardPref", coins + glitterCountOnTap);
         MenuPanelTransitions.Instance.Coins.text = (coins + glitterCountOnTap).ToString();
         reward_Coins.text = glitterCountOnTap.ToString();
-        // Round counters are zeroed after crediting so re-enabling the popup without a new round
-        // does not credit them twice.
+        // Round counters, and the diamonds below, are zeroed after crediting so re-enabling the
+        // popup without a new round does not credit them twice.
         GameManagerDemo.Instance.Count4TapTile = 0;
         GameManagerDemo.Instance.GlitterCountOnTap = 0;
         GameManagerDemo.Instance.glitterCount = 0;
@@ -95,6 +95,7 @@ public class GameOverPopupTransitions : MonoBehaviour
         PlayerPrefs.SetInt("Diamonds", diamonds + GameManagerDemo.rewardDiamonds);
         MenuPanelTransitions.Instance.Diamond.text = (diamonds + GameManagerDemo.rewardDiamonds).ToString();
         reward_Diamonds.text = GameManagerDemo.rewardDiamonds.ToString();
+        GameManagerDemo.rewardDiamonds = 0;
         // A full slider counts as a completed level and restarts from zero before this round's
         // progress is added.
         if (MenuPanelTransitions.Instance.LevelSlider.GetComponent<Slider>().value == 1f)

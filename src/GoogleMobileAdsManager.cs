@@ -95,7 +95,11 @@ public class GoogleMobileAdsManager : MonoBehaviour
 
     public void DestroyBanner()
     {
-        bannerView.Destroy();
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+            bannerView = null;
+        }
     }
 
     private void OnBannerAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
@@ -149,6 +153,7 @@ public class GoogleMobileAdsManager : MonoBehaviour
 
     private void HandleInterstitialAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
+        showInterstitialWhenLoaded = false;
         if (interstitialCallback != null)
         {
             interstitialCallback(InterstitialEvent.FAILED);
@@ -172,12 +177,16 @@ public class GoogleMobileAdsManager : MonoBehaviour
     public void ShowInterstitial(Action<InterstitialEvent> OnComplete)
     {
         interstitialCallback = OnComplete;
-        // An interstitial already loaded is not shown here, and showInterstitialWhenLoaded is not
-        // set.
+        // An interstitial already loaded is shown at once; otherwise one is loaded and shown when
+        // it arrives.
         if (interstitial == null || !interstitial.IsLoaded())
         {
             showInterstitialWhenLoaded = true;
             RequestInterstitial();
+        }
+        else
+        {
+            interstitial.Show();
         }
     }
 

@@ -98,17 +98,18 @@ public class SongClickFunctionality : MonoBehaviour
                     AlertPopup.SetActive(true);
                     // The price comes from songText, and int.Parse throws FormatException unless
                     // it holds a plain integer. When the price is above the balance, the popup
-                    // offers a free 20 instead.
+                    // offers the 10 that a rewarded video gives instead.
                     if (int.Parse(songText.text) > PlayerPrefs.GetInt("Diamonds"))
                     {
-                        continueBGText.text = "Not enough diamonds, get 20 for free?";
-                        continueText.text = 20.ToString();
+                        continueBGText.text = "Not enough diamonds, get 10 for free?";
+                        continueText.text = 10.ToString();
                     }
                     else
                     {
                         continueBGText.text = "Do you want to continue?";
                         continueText.text = songText.text;
                     }
+                    ContinueButton.GetComponent<Button>().onClick.RemoveAllListeners();
                     ContinueButton.GetComponent<Button>().onClick.AddListener(() => { OnContinueClick(); });
                     continueImg.sprite = songDiamond.sprite;
                     // Tells OnContinueClick to charge diamonds.
@@ -120,14 +121,15 @@ public class SongClickFunctionality : MonoBehaviour
                     // The coin balance is stored under the "RewardPref" key.
                     if (int.Parse(songText.text) > PlayerPrefs.GetInt("RewardPref"))
                     {
-                        continueBGText.text = "Not enough coins, get 20 for free?";
-                        continueText.text = 20.ToString();
+                        continueBGText.text = "Not enough coins";
+                        continueText.text = songText.text;
                     }
                     else
                     {
                         continueBGText.text = "Do you want to continue?";
                         continueText.text = songText.text;
                     }
+                    ContinueButton.GetComponent<Button>().onClick.RemoveAllListeners();
                     ContinueButton.GetComponent<Button>().onClick.AddListener(() => { OnContinueClick(); });
                     continueImg.sprite = songCoin.sprite;
                     // Tells OnContinueClick to charge coins.
@@ -219,8 +221,12 @@ public class SongClickFunctionality : MonoBehaviour
                 // unlocked.
                 songWhiteBase.SetActive(false);
                 songYellowBase.SetActive(true);
-                Gameplay.SetActive(true);
-                SongListPanel.SetActive(false);
+                // As on the play path, the round needs a heart.
+                if (PlayerPrefs.GetInt("Heart") > 0)
+                {
+                    Gameplay.SetActive(true);
+                    SongListPanel.SetActive(false);
+                }
             }
         }
         else if (itemIdentifier == 2)
@@ -251,8 +257,12 @@ public class SongClickFunctionality : MonoBehaviour
                 }
                 songWhiteBase.SetActive(false);
                 songYellowBase.SetActive(true);
-                Gameplay.SetActive(true);
-                SongListPanel.SetActive(false);
+                // As on the play path, the round needs a heart.
+                if (PlayerPrefs.GetInt("Heart") > 0)
+                {
+                    Gameplay.SetActive(true);
+                    SongListPanel.SetActive(false);
+                }
             }
         }
 

@@ -197,6 +197,13 @@ namespace Tests
             Assert.Contains("\"name\":\"Jingle Bells\",\"status\":true,\"sprite\":\"Diamond\",\"itemText\":0,\"starCount\":3", File.ReadAllText(AlbumSelector.pathName));
             Host.Play(scene, 7);
             Assert.Equal(Mathf.RoundToInt(Game.score).ToString(), Game.scoreDisplayer.text);
+            Host.Do("seconds 6");
+            Host.Do("click Continue");
+            int diamonds = PlayerPrefs.GetInt("Diamonds");
+            Assert.True(diamonds >= 7);
+            scene.GameOverPopup.SetActive(false);
+            scene.GameOverPopup.SetActive(true);
+            Assert.Equal(diamonds, PlayerPrefs.GetInt("Diamonds"));
             Assert.Empty(StandIns.Engine.Errors);
         }
 

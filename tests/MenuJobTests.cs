@@ -220,12 +220,19 @@ namespace Tests
             Assert.Equal(2, AlbumSong("Silent Night").rewardTimes);
             Assert.False(AlbumSong("Silent Night").isRewardable);
 
+            Host.Do("click We Wish You ...");
+            Assert.Contains("Message: Not enough coins\n", Host.Do("show"));
+            Host.Do("click Exit");
+            Assert.False(scene.SongAlertPopup.activeSelf);
+            PlayerPrefs.SetInt("RewardPref", 30);
             PlayerPrefs.SetInt("Diamonds", 30);
             Host.Do("click Silent Night");
             Assert.Contains("Message: Do you want to continue?", Host.Do("show"));
             Host.Do("click Continue");
             Assert.Equal(5, PlayerPrefs.GetInt("Diamonds"));
             Assert.True(AlbumSong("Silent Night").status);
+            Assert.False(AlbumSong("We Wish You a Merry Christmas").status);
+            Assert.Equal(30, PlayerPrefs.GetInt("RewardPref"));
             Assert.True(scene.Gameplay.activeSelf);
             Assert.False(scene.SongListPanel.activeSelf);
 
@@ -234,13 +241,6 @@ namespace Tests
             Host.Do("click Anime Album");
             Host.Do("frames 1");
             Assert.DoesNotContain("Song Name: Jingle Bells", Host.Do("show"));
-            Host.Do("click Back");
-            Host.Do("click Christmas Album");
-            Host.Do("click We Wish You ...");
-            Host.Do("click Exit");
-            Assert.False(scene.SongAlertPopup.activeSelf);
-            Host.Do("click Continue");
-            Assert.False(AlbumSong("We Wish You a Merry Christmas").status);
         }
 
         [Fact]

@@ -181,11 +181,12 @@ namespace Tests
         {
             var scene = Host.Scene();
             var ads = AdmobAdController.SharedManager;
+            ads.DestroyBanner();
             ads.ShowBanner();
             ads.HideBanner();
             ads.DestroyBanner();
             ads.ShowBanner();
-            Assert.Equal(new[] { "banner" }, StandIns.Ads.Shown);
+            Assert.Equal(new[] { "banner", "banner" }, StandIns.Ads.Shown);
 
             var seen = new System.Collections.Generic.List<InterstitialEvent>();
             bool pausedWhileOpen = false;
@@ -198,6 +199,10 @@ namespace Tests
             Assert.True(pausedWhileOpen);
             Assert.False(AudioListener.pause);
             Assert.False(scene.Preloader.activeSelf);
+            GoogleMobileAdsManager.Instance.RequestInterstitial();
+            seen.Clear();
+            ads.ShowInterstitial(seen.Add);
+            Assert.Equal(new[] { InterstitialEvent.OPENED, InterstitialEvent.CLOSED }, seen);
 
             bool watched = false;
             ads.ShowRewardedVideo(() => watched = true);
