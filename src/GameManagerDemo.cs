@@ -218,9 +218,9 @@ public class GameManagerDemo : MonoBehaviour
             DelayOverlay();
         }
 
-        // This is an exact float equality on elapsed time, so it only fires on a frame where the
-        // difference is exactly 0.5.
-        if (tapTileBool && (Time.time - tapTileStartTime) == 0.5f)
+        // Fires on the first frame at least 0.5 s after the latest tap; clearing tapTileBool
+        // keeps it from repeating.
+        if (tapTileBool && (Time.time - tapTileStartTime) >= 0.5f)
         {
             if (Instance.audioBool)
             {

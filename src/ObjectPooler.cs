@@ -77,7 +77,10 @@ public class ObjectPooler : MonoBehaviour
         Demo.volume = PlayerPrefs.GetFloat("SoundVolume");
         isInstantiateComplete = false;
 
-        // The pools are rebuilt with new instances every time this component is enabled.
+        // The pools are rebuilt with new instances every time this component is enabled, so the
+        // previous round's tiles are removed first.
+        foreach (Transform t in CloneParent.transform)
+            Destroy(t.gameObject);
         poolDictionary = new Dictionary<string, Queue<GameObject>>();
 
         //instantiate each pool and enqueue and setactive to false

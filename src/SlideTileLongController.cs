@@ -91,6 +91,8 @@ public class SlideTileLongController : MonoBehaviour
         rewardLerpCond = false;
         endMarkerReward = EndMarkerReward.transform.position;
         interactableBool = true;
+        // A hold that reached its end hid the tip (Heart, Default); a reused tile shows it again.
+        SlideTileTip.gameObject.SetActive(true);
         // Each enable consumes the front entry of the pool's clone list and resets the halfway
         // flag. When the list is empty, nothing is removed.
         if (ObjectPooler.Instance != null && ObjectPooler.Instance.Clones.Count!=0) {
@@ -333,7 +335,7 @@ public class SlideTileLongController : MonoBehaviour
                     if (Head.transform.position.y < selectHeadEnder.transform.position.y)
                     {
                         headPosition.y =
-                            Mathf.Lerp(HeadStarter.transform.position.y, HeadEnder.transform.position.y, fracJourney);
+                            Mathf.Lerp(HeadStarter.transform.position.y, selectHeadEnder.transform.position.y, fracJourney);
                         Head.transform.position = new Vector3(Head.transform.position.x, headPosition.y,
                             Head.transform.position.z);
 
@@ -390,6 +392,7 @@ public class SlideTileLongController : MonoBehaviour
                 FillColor.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
             }
             FillColorBool = false;
+            SlideTileLongBool = false;
         }
         if(!isActiveAndEnabled)
         {
@@ -661,7 +664,7 @@ public class SlideTileLongController : MonoBehaviour
             //increase alpha
             while (SpareElement.GetComponent<Image>().color.a <= maxRange)
             {
-                c += new Color(1, 1, 1, 0.1f);
+                c += new Color(0, 0, 0, 0.1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }
@@ -669,7 +672,7 @@ public class SlideTileLongController : MonoBehaviour
             //decrease alpha
             while (SpareElement.GetComponent<Image>().color.a >= minRange)
             {
-                c -= new Color(1, 1, 1, 0.1f);
+                c -= new Color(0, 0, 0, 0.1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }

@@ -105,6 +105,8 @@ public class SlideTileMediumController : MonoBehaviour
 
         SpareElement.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         interactableBool = true;
+        // A hold that reached its end hid the tip (Heart, Default); a reused tile shows it again.
+        SlideTileTip.gameObject.SetActive(true);
         // Clones is treated as a queue: its last entry decides the offset, and the first entry is
         // removed for this tile.
         if (ObjectPooler.Instance!=null)
@@ -364,7 +366,7 @@ public class SlideTileMediumController : MonoBehaviour
             // so the score only grows while the tile is still being held short of the end.
             if (!(Head.transform.position.y >= selectHeadEnder.transform.position.y))
             {               
-                headPosition.y = Mathf.Lerp(HeadStarter.transform.position.y, HeadEnder.transform.position.y, fractionOfJourney);
+                headPosition.y = Mathf.Lerp(HeadStarter.transform.position.y, selectHeadEnder.transform.position.y, fractionOfJourney);
                 Head.transform.position = new Vector3(Head.transform.position.x, headPosition.y, Head.transform.position.z);
 
                 // Score grows by a fixed 0.3 per frame, not per second, so the points a hold earns
@@ -441,9 +443,10 @@ public class SlideTileMediumController : MonoBehaviour
                         }
                     }
                 }
-                // Clearing FillColorBool freezes the fill and head where they are;
-                // SlideTileMediumBool stays true, so later releases repeat the audio swap.
+                // Clearing FillColorBool freezes the fill and head where they are; clearing
+                // SlideTileMediumBool keeps later releases from repeating the audio swap.
                 FillColorBool = false;
+                SlideTileMediumBool = false;
             }
         }
 
@@ -690,15 +693,15 @@ public class SlideTileMediumController : MonoBehaviour
         {
             while (SpareElement.GetComponent<Image>().color.a <= maxRange)
             {
-                // Adding a Color with RGB 1 pushes the RGB values above 1, and only alpha matters
-                // here; the loops end only if the alpha really crosses minRange and maxRange.
-                c += new Color(1, 1, 1, 0.1f);
+                // Only alpha changes; the loops end only if the alpha really crosses minRange and
+                // maxRange.
+                c += new Color(0, 0, 0, 0.1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }
             while (SpareElement.GetComponent<Image>().color.a >= minRange)
             {
-                c -= new Color(1, 1, 1, 0.1f);
+                c -= new Color(0, 0, 0, 0.1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }

@@ -64,6 +64,8 @@ public class SlideTileSmallController : MonoBehaviour
         ParticleEffect3.SetActive(false);
         ParticleEffect4.SetActive(false);
         interactableBool = true;
+        // A hold that reached its end hid the tip (Heart, Default); a reused tile shows it again.
+        SlideTileTip.gameObject.SetActive(true);
         // Tiles are pooled. The last recorded clone name decides how far this tile shifts down, so
         // it lines up below a medium tile (1 unit) or a long tile (2 units). The oldest entry is
         // removed so the list does not keep growing.
@@ -314,7 +316,7 @@ public class SlideTileSmallController : MonoBehaviour
             // marker. Once it reaches the marker, both stop without further checks.
             if (Head.transform.position.y < selectHeadEnder.transform.position.y)
             {
-                headPosition.y = Mathf.Lerp(HeadStarter.transform.position.y, HeadEnder.transform.position.y, fractionOfJourney);
+                headPosition.y = Mathf.Lerp(HeadStarter.transform.position.y, selectHeadEnder.transform.position.y, fractionOfJourney);
                 Head.transform.position = new Vector3(Head.transform.position.x, headPosition.y, Head.transform.position.z);
                 // This is added once per frame, so the score rate follows the frame rate. At 60
                 // frames a second, a held tile adds about 18 points each second.
@@ -333,7 +335,7 @@ public class SlideTileSmallController : MonoBehaviour
             {
                 if (ThemeUITransitions.Instance != null)
                 {
-                    if (ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Glitter Theme Preview" || ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Unicorn Theme Preview" || ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Hello Kitty Theme Preview")
+                    if (ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Glitter Theme Preview" && ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Unicorn Theme Preview" && ThemeUITransitions.Instance.ThemesPreview[ThemeUITransitions.Instance.themeIndex].gameObject.name != "Hello Kitty Theme Preview")
                     {
                         SpareElement2.gameObject.SetActive(false);
                     }
@@ -353,7 +355,7 @@ public class SlideTileSmallController : MonoBehaviour
 
         }
         // Any left-button release counts as the end of the hold, wherever it happens. The check on
-        // SlideTileSmallBool keeps it to tiles that were actually touched.
+        // SlideTileSmallBool keeps it to the tile that is held.
         if (Input.GetMouseButtonUp(0))
         {
             if (SlideTileSmallBool)
@@ -387,8 +389,10 @@ public class SlideTileSmallController : MonoBehaviour
 
                 }
                 // Clearing FillColorBool freezes both the fill and the head where they are.
-                // OnEnable resets these flags when the tile is reused.
+                // Clearing SlideTileSmallBool keeps later releases from repeating the audio
+                // swap. OnEnable resets these flags when the tile is reused.
                 FillColorBool = false;
+                SlideTileSmallBool = false;
             }
 
         }
@@ -538,13 +542,13 @@ public class SlideTileSmallController : MonoBehaviour
         {
             while (SpareElement.GetComponent<Image>().color.a <= maxRange)
             {
-                c += new Color(1, 1, 1, .1f);
+                c += new Color(0, 0, 0, .1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }
             while (SpareElement.GetComponent<Image>().color.a >= minRange)
             {
-                c -= new Color(1, 1, 1, .1f);
+                c -= new Color(0, 0, 0, .1f);
                 SpareElement.GetComponent<Image>().color = c;
                 yield return wait;
             }

@@ -16,7 +16,8 @@ public class TileChanger : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        if ((Time.time - startTime) / 5f == 5f)
+        // Fires once, on the first frame at or past 25 seconds after Start.
+        if ((Time.time - startTime) / 5f >= 5f && (Time.time - Time.deltaTime - startTime) / 5f < 5f)
         {
             // Random.Range with ints excludes the upper bound, so rand is 0 to 3 and each value
             // shows exactly one of the four tiles.

@@ -142,8 +142,8 @@ public class TileTapController : MonoBehaviour
             }
         }
 
-        // This runs even when ObjectPooler.Instance is null, unlike the guarded block above.
-        if (ObjectPooler.Instance.Clones.Count != 0)
+        // Guarded like the block above, since the pooler may not exist yet.
+        if (ObjectPooler.Instance != null && ObjectPooler.Instance.Clones.Count != 0)
         {
 
             // Every listed tile type applies the same 10-unit downward shift; a previous clone

@@ -94,6 +94,12 @@ namespace Tests
             Assert.Equal(Enumerable.Range(0, 26).Select(i => order[i % order.Count] + "_Parent(Clone)"), seen.Select(s => s.type));
             for (int i = 1; i < seen.Count; i++) Assert.NotEqual(seen[i - 1].column, seen[i].column);
             Assert.Empty(StandIns.Engine.Errors);
+
+            Host.Do("click Exit");
+            Host.Do("click Fake Love");
+            Host.Do("frames 1");
+            Assert.Equal(19, scene.Tiles.transform.childCount);
+            Assert.Single(scene.Tiles.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
         }
 
         [Fact]
@@ -146,6 +152,37 @@ namespace Tests
             Host.Do("frames 10");
             Assert.Equal(held, fill.fillAmount);
             Assert.Equal(score, Game.score);
+        }
+
+        [Fact]
+        public void Job13_AReleaseSwapsTheMusicOnceAndHoldTilesComeBackFromThePoolWithTheirTip()
+        {
+            var scene = Host.Scene();
+            Host.Do("click Let Her Go");
+            var held = new HashSet<Transform>();
+            var reused = new HashSet<string>();
+            for (int frame = 0; frame < 64 * 60 && reused.Count < 3; frame++)
+            {
+                var next = Host.NextTile(scene);
+                if (next == null || next.position.y > 10) { StandIns.Engine.Frame(); continue; }
+                string name = next.GetChild(0).name;
+                if (name == "Tap Tile") { Host.Do("click Tap Tile"); StandIns.Engine.Frame(); continue; }
+                if (!held.Add(next))
+                {
+                    Assert.True(next.GetChild(0).GetChild(4).gameObject.activeSelf, name);
+                    reused.Add(name);
+                }
+                Host.Do("press " + name);
+                Host.Do("frames 90");
+                Assert.False(next.GetChild(0).GetChild(4).gameObject.activeSelf);
+                Host.Do("release");
+                bool audioBool = Game.audioBool;
+                Host.Do("press");
+                Host.Do("release");
+                Assert.Equal(audioBool, Game.audioBool);
+            }
+            Assert.Equal(3, reused.Count);
+            Assert.Empty(StandIns.Engine.Errors);
         }
 
         [Fact]
