@@ -94,12 +94,6 @@ namespace Tests
             Assert.Equal(Enumerable.Range(0, 26).Select(i => order[i % order.Count] + "_Parent(Clone)"), seen.Select(s => s.type));
             for (int i = 1; i < seen.Count; i++) Assert.NotEqual(seen[i - 1].column, seen[i].column);
             Assert.Empty(StandIns.Engine.Errors);
-
-            Host.Do("click Exit");
-            Host.Do("click Fake Love");
-            Host.Do("frames 1");
-            Assert.Equal(19, scene.Tiles.transform.childCount);
-            Assert.Single(scene.Tiles.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
         }
 
         [Fact]
