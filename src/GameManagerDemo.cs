@@ -33,7 +33,7 @@ public class GameManagerDemo : MonoBehaviour
     public float startTime;
     bool endlessModeBool;
     public GameObject EndMarkerReward;
-    int c;
+    int periodCount;
     public int Count4TapTile;
     Color cBG;
     public int tileIndex;
@@ -86,7 +86,6 @@ public class GameManagerDemo : MonoBehaviour
         highScoreOccurIdentifier = false;
         MidiPlayerNew.isReady = true;
         noteIdentifier = 0;
-        glitterAmtController = 0;
         glitterAmtController = 0;
         glitterBool = true;
         refresher = false;
@@ -149,13 +148,13 @@ public class GameManagerDemo : MonoBehaviour
         }
         for (int z = 0; z < bgGrid.Count; z++)
         {
-            bgGrid[z].GetComponent<Image>().color = cBG;
+            bgGrid[z].color = cBG;
         }
         Star1.SetActive(false);
         Star2.SetActive(false);
         Star3.SetActive(false);
         rewardDiamonds = 0;
-        c = 0;
+        periodCount = 0;
 
         scoreOffset = 1f;
         score = 0;
@@ -254,26 +253,26 @@ public class GameManagerDemo : MonoBehaviour
 
 
 
-            c = c + 1;
+            periodCount = periodCount + 1;
             starTime = 0;
 
-            if (c == 1)
+            if (periodCount == 1)
             {
                 starCounter = 1;
                 StartCoroutine(StarDisplayer(Star1.gameObject));
             }
-            else if (c == 2)
+            else if (periodCount == 2)
             {
                 starCounter = 2;
                 StartCoroutine(StarDisplayer(Star2.gameObject));
             }
-            else if (c == 3)
+            else if (periodCount == 3)
             {
                 starCounter = 3;
                 StartCoroutine(StarDisplayer(Star3.gameObject));
 
             }
-            else if (c > 3 && endlessmode)
+            else if (periodCount > 3 && endlessmode)
             {
                 rewardDiamonds += 2;
             }
@@ -415,14 +414,13 @@ public class GameManagerDemo : MonoBehaviour
     public void OnGameOverForCol1()
     {
         GameObject overLayCreationObj = GameObject.Find("GameOverCol1");
-        int children = CloneParent.transform.childCount;
-        // Distance returns 0 when no child qualifies, so child 0 is checked even if it was not
-        // chosen by distance.
-        int zm = Distance();
-        if (CloneParent.transform.GetChild(zm).gameObject.activeSelf && CloneParent.transform.GetChild(zm).gameObject.GetComponent<Cube>().ColNo != 0)
+        // NearestTileIndex returns 0 when no child qualifies, so child 0 is checked even if it was
+        // not chosen by distance.
+        int nearestIndex = NearestTileIndex();
+        if (CloneParent.transform.GetChild(nearestIndex).gameObject.activeSelf && CloneParent.transform.GetChild(nearestIndex).gameObject.GetComponent<Cube>().ColNo != 0)
         {
             PauseAllTiles();
-            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(zm).gameObject) as GameObject;
+            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(nearestIndex).gameObject);
             gameOverObj.GetComponent<Cube>().enabled = false;
             gameOverObj.GetComponent<TileParent>().enabled = false;
             gameOverObj.transform.GetChild(0).GetComponent<Cube>().enabled = false;
@@ -430,7 +428,7 @@ public class GameManagerDemo : MonoBehaviour
             gameOverObj.transform.SetParent(CloneParent.transform);
             gameOverObj.transform.localScale = new Vector3(1, 1, 1);
             gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color = new Color(gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.r, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.g, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.b, .4f);
-            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(zm).gameObject.transform.localPosition.y, 0);
+            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(nearestIndex).gameObject.transform.localPosition.y, 0);
             BlinkTheTile(gameOverObj.gameObject);
             StartCoroutine(ShowGameOverPanel());
             
@@ -444,13 +442,12 @@ public class GameManagerDemo : MonoBehaviour
     public void OnGameOverForCol2()
     {
         GameObject overLayCreationObj = GameObject.Find("GameOverCol2");
-        int children = CloneParent.transform.childCount;
-        int zm = Distance();
-        if (CloneParent.transform.GetChild(zm).gameObject.activeSelf && CloneParent.transform.GetChild(zm).gameObject.GetComponent<Cube>().ColNo != 1)
+        int nearestIndex = NearestTileIndex();
+        if (CloneParent.transform.GetChild(nearestIndex).gameObject.activeSelf && CloneParent.transform.GetChild(nearestIndex).gameObject.GetComponent<Cube>().ColNo != 1)
         {
             PauseAllTiles();
 
-            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(zm).gameObject) as GameObject;
+            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(nearestIndex).gameObject);
             gameOverObj.GetComponent<Cube>().enabled = false;
             gameOverObj.GetComponent<TileParent>().enabled = false;
             gameOverObj.transform.GetChild(0).GetComponent<Cube>().enabled = false;
@@ -458,7 +455,7 @@ public class GameManagerDemo : MonoBehaviour
             gameOverObj.transform.SetParent(CloneParent.transform);
             gameOverObj.transform.localScale = new Vector3(1, 1, 1);
             gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color = new Color(gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.r, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.g, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.b, .4f);
-            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(zm).gameObject.transform.localPosition.y, 0);
+            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(nearestIndex).gameObject.transform.localPosition.y, 0);
             BlinkTheTile(gameOverObj.gameObject);
             StartCoroutine(ShowGameOverPanel());
             
@@ -472,13 +469,12 @@ public class GameManagerDemo : MonoBehaviour
     public void OnGameOverForCol3()
     {
         GameObject overLayCreationObj = GameObject.Find("GameOverCol3");
-        int children = CloneParent.transform.childCount;
-        int zm = Distance();
-        if (CloneParent.transform.GetChild(zm).gameObject.activeSelf && CloneParent.transform.GetChild(zm).gameObject.GetComponent<Cube>().ColNo != 2)
+        int nearestIndex = NearestTileIndex();
+        if (CloneParent.transform.GetChild(nearestIndex).gameObject.activeSelf && CloneParent.transform.GetChild(nearestIndex).gameObject.GetComponent<Cube>().ColNo != 2)
         {
             PauseAllTiles();
 
-            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(zm).gameObject) as GameObject;
+            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(nearestIndex).gameObject);
             gameOverObj.GetComponent<Cube>().enabled = false;
             gameOverObj.GetComponent<TileParent>().enabled = false;
             gameOverObj.transform.GetChild(0).GetComponent<Cube>().enabled = false;
@@ -486,7 +482,7 @@ public class GameManagerDemo : MonoBehaviour
             gameOverObj.transform.SetParent(CloneParent.transform);
             gameOverObj.transform.localScale = new Vector3(1, 1, 1);
             gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color = new Color(gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.r, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.g, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.b, .4f);
-            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(zm).gameObject.transform.localPosition.y, 0);
+            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(nearestIndex).gameObject.transform.localPosition.y, 0);
             BlinkTheTile(gameOverObj.gameObject);
             StartCoroutine(ShowGameOverPanel());
             
@@ -499,13 +495,12 @@ public class GameManagerDemo : MonoBehaviour
     public void OnGameOverForCol4()
     {
         GameObject overLayCreationObj = GameObject.Find("GameOverCol4");
-        int children = CloneParent.transform.childCount;
-        int zm = Distance();
-        if (CloneParent.transform.GetChild(zm).gameObject.activeSelf && CloneParent.transform.GetChild(zm).gameObject.GetComponent<Cube>().ColNo != 3)
+        int nearestIndex = NearestTileIndex();
+        if (CloneParent.transform.GetChild(nearestIndex).gameObject.activeSelf && CloneParent.transform.GetChild(nearestIndex).gameObject.GetComponent<Cube>().ColNo != 3)
         {
             PauseAllTiles();
 
-            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(zm).gameObject) as GameObject;
+            GameObject gameOverObj = Instantiate(CloneParent.transform.GetChild(nearestIndex).gameObject);
             gameOverObj.GetComponent<Cube>().enabled = false;
             gameOverObj.GetComponent<TileParent>().enabled = false;
             gameOverObj.transform.GetChild(0).GetComponent<Cube>().enabled = false;
@@ -513,7 +508,7 @@ public class GameManagerDemo : MonoBehaviour
             gameOverObj.transform.SetParent(CloneParent.transform);
             gameOverObj.transform.localScale = new Vector3(1, 1, 1);
             gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color = new Color(gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.r, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.g, gameOverObj.transform.GetChild(0).transform.GetComponent<Image>().color.b, .4f);
-            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(zm).gameObject.transform.localPosition.y, 0);
+            gameOverObj.transform.localPosition = new Vector3(overLayCreationObj.transform.localPosition.x, CloneParent.transform.GetChild(nearestIndex).gameObject.transform.localPosition.y, 0);
             BlinkTheTile(gameOverObj.gameObject);
             StartCoroutine(ShowGameOverPanel());
 
@@ -525,23 +520,23 @@ public class GameManagerDemo : MonoBehaviour
     /// Returns the index of the active, unclicked child closest to Collider2 in local space. The
     /// loop stops before the last child, so that child is never considered.
     /// </summary>
-    int Distance()
+    int NearestTileIndex()
     {
-        int o = 0;
-        float i = float.PositiveInfinity;
+        int nearestIndex = 0;
+        float nearestDistance = float.PositiveInfinity;
         int children = CloneParent.transform.childCount;
         for (int r = 0; r < children - 1; r++)
         {
             if (CloneParent.transform.GetChild(r).gameObject.activeSelf && CloneParent.transform.GetChild(r).GetComponent<Cube>().isClicked == false)
             {
-                if (Vector3.Distance(Collider2.transform.localPosition, CloneParent.transform.GetChild(r).transform.localPosition) < i)
+                if (Vector3.Distance(Collider2.transform.localPosition, CloneParent.transform.GetChild(r).transform.localPosition) < nearestDistance)
                 {
-                    i = Vector3.Distance(Collider2.transform.localPosition, CloneParent.transform.GetChild(r).transform.localPosition);
-                    o = r;
+                    nearestDistance = Vector3.Distance(Collider2.transform.localPosition, CloneParent.transform.GetChild(r).transform.localPosition);
+                    nearestIndex = r;
                 }
             }
         }
-        return o;
+        return nearestIndex;
     }
     void TimeScaleOff()
     {
@@ -591,7 +586,7 @@ public class GameManagerDemo : MonoBehaviour
     public void PauseAllTiles()
     {
         int children = CloneParent.transform.childCount;
-        // As in Distance, the last child is skipped, so it keeps moving.
+        // As in NearestTileIndex, the last child is skipped, so it keeps moving.
         for (int r = 0; r < children - 1; r++)
         {
             if (CloneParent.transform.GetChild(r).gameObject.activeSelf)
@@ -609,7 +604,7 @@ public class GameManagerDemo : MonoBehaviour
 
     public void BlinkTheTile(GameObject g)
     {
-        StartCoroutine(delay(g));
+        StartCoroutine(BlinkRoutine(g));
     }
 
     /// <summary>
@@ -617,7 +612,7 @@ public class GameManagerDemo : MonoBehaviour
     /// inside the 1.5 s wait before the panel. The null checks cover the tile being destroyed by
     /// game over while this runs.
     /// </summary>
-    IEnumerator delay(GameObject g)
+    IEnumerator BlinkRoutine(GameObject g)
     {
         overLayPanel.SetActive(true);
 
