@@ -40,7 +40,7 @@ public class Cube : MonoBehaviour
     public GameObject obje4;
     public GameObject TopParent;
 
-    int i;
+    int moving;
     private float posNewTileY;
     public GameObject EndMarkerGlitter;
     public bool lerpBool;
@@ -89,8 +89,9 @@ public class Cube : MonoBehaviour
         isClicked = false;
         lerpBool = false;
 
-        // While i is 1, Update moves the tile. Setting i to 0 stops it until the next OnEnable.
-        i = 1;
+        // While moving is 1, Update moves the tile. Setting it to 0 stops it until the next
+        // OnEnable.
+        moving = 1;
         startTime = Time.time;
         startMarker = transform.position;
         transform.position = startMarker;
@@ -134,7 +135,7 @@ public class Cube : MonoBehaviour
             if (gameObject.name != "TapTile_Parent" && gameObject.name != "SlideTileSmall_Parent" &&
             gameObject.name != "SlideTileMedium_Parent" && gameObject.name != "SlideTileLong_Parent" &&
             gameObject.name != "Tap Tile" && gameObject.name != "Slide Tile Small" &&
-            gameObject.name != "Slide Tile Medium" && gameObject.name != "Slide Tile Long" && (i == 1))
+            gameObject.name != "Slide Tile Medium" && gameObject.name != "Slide Tile Long" && (moving == 1))
             {
 
                 // Example: fallSpeed 2 after 3 s over a journeyLength of 10 gives fracJourney 0.6.
@@ -264,7 +265,7 @@ public class Cube : MonoBehaviour
                     // OnEnable then resets its state.
                     isClickable = true;
                     gameObject.SetActive(false);
-                    i = 0;
+                    moving = 0;
 
                 }
 

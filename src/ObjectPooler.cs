@@ -49,8 +49,8 @@ public class ObjectPooler : MonoBehaviour
     public AudioSource DemoMusic1;
     public List<AudioClip> soundClips;
 
-    private int r;
-    private int rMem;
+    private int column;
+    private int previousColumn;
     bool soundOn;
     public static ObjectPooler Instance;
     public Vector3 spawnedObjPos;
@@ -129,17 +129,17 @@ public class ObjectPooler : MonoBehaviour
 
         // Rerolls until the column differs from the previous one. Both start at 0, so the first
         // tile never lands in column 0.
-        while (r == rMem)
+        while (column == previousColumn)
         {
             // The integer overload excludes the upper bound, giving columns 0 to 3.
-            r = UnityEngine.Random.Range(0, 4);
+            column = UnityEngine.Random.Range(0, 4);
         }
-        rMem = r;
+        previousColumn = column;
 
-        if (r == 0) { gam = obj1; }
-        else if (r == 1) { gam = obj2; }
-        else if (r == 2) { gam = obj3; }
-        else if (r == 3) { gam = obj4; }
+        if (column == 0) { gam = obj1; }
+        else if (column == 1) { gam = obj2; }
+        else if (column == 2) { gam = obj3; }
+        else if (column == 3) { gam = obj4; }
 
         if (soundOn)
         {
@@ -153,7 +153,7 @@ public class ObjectPooler : MonoBehaviour
         // Only the column marker's x and z are used; the caller supplies the height.
         objectToSpawn.transform.position = new Vector3 (gam.transform.position.x, posNewTileY, gam.transform.position.z);
 
-        objectToSpawn.gameObject.GetComponent<Cube>().ColNo = r;
+        objectToSpawn.gameObject.GetComponent<Cube>().ColNo = column;
         objectToSpawn.transform.rotation = rotation;
         objectToSpawn.SetActive(true);
 
