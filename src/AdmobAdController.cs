@@ -107,8 +107,7 @@ public class AdmobAdController : MonoBehaviour
 				AudioListener.pause = false;
 			}
 			// The reward callback runs only when the video finished.
-			bool flag = videoEvent == RewardResult.Finished;
-			if (flag && OnWatched != null)
+			if (videoEvent == RewardResult.Finished && OnWatched != null)
 			{
 				OnWatched();
 			}

@@ -70,9 +70,7 @@ public class MidiReader : MonoBehaviour
         yield return new WaitForSeconds(t);
         if (!GameManagerDemo.Instance.spawnBool)
         {
-            AudioClip notePlay;
-            notePlay = (AudioClip)Resources.Load("Piano/" + noteNumber, typeof(AudioClip));
-            buttonTapSound.clip = notePlay;
+            buttonTapSound.clip = (AudioClip)Resources.Load("Piano/" + noteNumber, typeof(AudioClip));
         }
     }
 }

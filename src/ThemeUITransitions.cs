@@ -92,8 +92,6 @@ public class ThemeUITransitions : MonoBehaviour
     IEnumerator DelayButtonZoom(int index)
 
     {
-        float timer = 0;
-        bool cond = true;
         yield return new WaitForSeconds(waitTime);
 
         ThemeGreenBGs[index].gameObject.SetActive(true);
