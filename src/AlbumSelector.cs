@@ -54,12 +54,12 @@ public class AlbumSelector : MonoBehaviour {
         }
         SaveSongData();
         // Each button passes a fixed album name, which becomes albumSelected.
-        ChristmasAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Christmas Album"));
-        AnimeAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Anime Album"));
-        KPopAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Kpop Album"));
-        PopAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Pop Album"));
-        ClassicAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Classic Album"));
-        FilmAlbum.GetComponent<Button>().onClick.AddListener(() => OnAlbumClick("Film Album"));
+        ChristmasAlbum.onClick.AddListener(() => OnAlbumClick("Christmas Album"));
+        AnimeAlbum.onClick.AddListener(() => OnAlbumClick("Anime Album"));
+        KPopAlbum.onClick.AddListener(() => OnAlbumClick("Kpop Album"));
+        PopAlbum.onClick.AddListener(() => OnAlbumClick("Pop Album"));
+        ClassicAlbum.onClick.AddListener(() => OnAlbumClick("Classic Album"));
+        FilmAlbum.onClick.AddListener(() => OnAlbumClick("Film Album"));
     }
     /// <summary>
     /// Hides the banner when album selection opens, but only if the menu flagged it as showing. The

@@ -128,7 +128,7 @@ public class HomeSongsController : MonoBehaviour
             for (int j = 0; j < starCount; j++)
             {
                 stars[j].gameObject.SetActive(true);
-                stars[j].GetComponent<Image>().color = new Color(1f, 0.855f, 0f, 1f);
+                stars[j].color = new Color(1f, 0.855f, 0f, 1f);
             }
         }
     }
@@ -191,8 +191,8 @@ public class HomeSongsController : MonoBehaviour
 
             // Listeners are replaced so a button shared by songs runs only this song's handler
             // once.
-            ContinueButton.GetComponent<Button>().onClick.RemoveAllListeners();
-            ContinueButton.GetComponent<Button>().onClick.AddListener(delegate
+            ContinueButton.onClick.RemoveAllListeners();
+            ContinueButton.onClick.AddListener(delegate
             {
                 OnContinueClick();
             });

@@ -109,8 +109,8 @@ public class SongClickFunctionality : MonoBehaviour
                         continueBGText.text = "Do you want to continue?";
                         continueText.text = songText.text;
                     }
-                    ContinueButton.GetComponent<Button>().onClick.RemoveAllListeners();
-                    ContinueButton.GetComponent<Button>().onClick.AddListener(() => { OnContinueClick(); });
+                    ContinueButton.onClick.RemoveAllListeners();
+                    ContinueButton.onClick.AddListener(() => { OnContinueClick(); });
                     continueImg.sprite = songDiamond.sprite;
                     // Tells OnContinueClick to charge diamonds.
                     itemIdentifier = 1;
@@ -129,8 +129,8 @@ public class SongClickFunctionality : MonoBehaviour
                         continueBGText.text = "Do you want to continue?";
                         continueText.text = songText.text;
                     }
-                    ContinueButton.GetComponent<Button>().onClick.RemoveAllListeners();
-                    ContinueButton.GetComponent<Button>().onClick.AddListener(() => { OnContinueClick(); });
+                    ContinueButton.onClick.RemoveAllListeners();
+                    ContinueButton.onClick.AddListener(() => { OnContinueClick(); });
                     continueImg.sprite = songCoin.sprite;
                     // Tells OnContinueClick to charge coins.
                     itemIdentifier = 2;

@@ -36,7 +36,7 @@ public class SongItem : MonoBehaviour
                 DiamondImage.gameObject.SetActive(true);
                 CoinImage.gameObject.SetActive(false);
                 unlockAmt.gameObject.SetActive(true);
-                unlockAmt.text = itemText.ToString();
+                unlockAmt.text = itemText;
             }
             else if (sprite == "Coin")
             {
@@ -45,7 +45,7 @@ public class SongItem : MonoBehaviour
                 DiamondImage.gameObject.SetActive(false);
                 CoinImage.gameObject.SetActive(true);
                 unlockAmt.gameObject.SetActive(true);
-                unlockAmt.text = itemText.ToString();
+                unlockAmt.text = itemText;
             }
         }
         // starCount must not exceed stars.Count, or indexing throws. Stars are only turned on

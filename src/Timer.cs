@@ -9,7 +9,7 @@ public class Timer : MonoBehaviour
     void OnEnable()
     {
         // Throws if no ClockAnimator exists in the loaded scenes.
-        clock = FindObjectOfType<ClockAnimator>().GetComponent<ClockAnimator>();
+        clock = FindObjectOfType<ClockAnimator>();
         // This may run before ClockAnimator.Start creates the timer and then does nothing, so
         // StartTimer registers again; the remove-then-add keeps it to a single subscription.
         clock.AddTimerEventListener(OnTimerExpired);
